@@ -1,5 +1,4 @@
 using UnityEngine;
-using Photon;
 using UnityEngine.UI;
 
 public class MainMenuManager : MonoBehaviour

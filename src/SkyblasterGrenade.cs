@@ -53,6 +53,7 @@ public class SkyBlasterGrenade : Photon.MonoBehaviour {
 	[PunRPC]
 	void MainSkyExplosion (Vector3 pos, Vector3 up, int Exploders_ID){
 		ExplosionCommonProperties.CreateExplosion (ExplosionPrefab, pos, Exploders_ID);
+		createChildGrenades (pos, up, Exploders_ID);
 	}
 
 	/// <summary>

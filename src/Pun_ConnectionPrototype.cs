@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class Pun_ConnectionPrototype : MonoBehaviour {
+
+	// The menu scene.
+	public static string SceneNameMenu = "NewGuiTest";
+}
