@@ -1,5 +1,6 @@
 // Stand-in for Photon PUN classic, written for this project. The real game server isn't rebuilt:
-// this in-process stand-in keeps the rooms and players, and lets the host play the other clients.
+// this in-process stand-in keeps the rooms and players, lets the host play the other clients, and
+// delivers PUN's callbacks by name.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -8,19 +9,14 @@ using System.Runtime.ExceptionServices;
 using UnityEngine;
 using ExitGames.Client.Photon;
 
-/// <summary>An RPC that went to other clients.</summary>
+/// <summary>An RPC sent to other clients.</summary>
 public class SentRpc
 {
-    public SentRpc(PhotonView view, string method, PhotonTargets targets, object[] args)
-    {
-        View = view; Method = method; Targets = targets; Args = args;
-    }
-
+    public SentRpc(PhotonView view, string method, PhotonTargets targets, object[] args) { View = view; Method = method; Targets = targets; Args = args; }
     public PhotonView View { get; private set; }
     public string Method { get; private set; }
     public PhotonTargets Targets { get; private set; }
     public object[] Args { get; private set; }
-
     public override string ToString() => Method + "(" + string.Join(", ", Args) + ") to " + Targets;
 }
 
@@ -28,25 +24,20 @@ public static class PhotonServer
 {
     /// <summary>While true, ConnectUsingSettings fails.</summary>
     public static bool Offline;
-    /// <summary>RPCs sent to other clients, in order.</summary>
     public static readonly List<SentRpc> Outbox = new List<SentRpc>();
-    /// <summary>viewIDs of objects this client removed with PhotonNetwork.Destroy.</summary>
+    /// <summary>viewIDs this client removed with PhotonNetwork.Destroy.</summary>
     public static readonly List<int> Removed = new List<int>();
 
     internal static readonly List<Room> rooms = new List<Room>();
     static readonly List<PhotonView> spawned = new List<PhotonView>();
     static int lastViewId = 1000, epoch;
-    const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
     /// <summary>Disconnected (PeerCreated), no rooms, a new local player, empty Outbox, online.</summary>
     public static void Reset()
     {
         epoch++;
         Offline = false;
-        Outbox.Clear();
-        Removed.Clear();
-        rooms.Clear();
-        spawned.Clear();
+        Outbox.Clear(); Removed.Clear(); rooms.Clear(); spawned.Clear();
         lastViewId = 1000;
         PhotonNetwork.player = new PhotonPlayer(true, -1, "");
         PhotonNetwork.room = null;
@@ -54,11 +45,11 @@ public static class PhotonServer
         PhotonNetwork.automaticallySyncScene = false;
     }
 
-    /// <summary>A room made by another client (its creator, ID 1 and master, is in it), so joins
-    /// find it. scene: the level its master loaded, which automaticallySyncScene joiners load.</summary>
+    /// <summary>A room made by another client, whose creator (ID 1, master) is in it. scene: the
+    /// level its master loaded, which joiners with automaticallySyncScene load.</summary>
     public static Room AddRoom(string name, RoomOptions options = null, string creatorNick = "Host", string scene = null)
     {
-        if (FindRoom(name) != null) throw new InvalidOperationException("A room named '" + name + "' exists.");
+        if (FindRoom(name) != null) throw new InvalidOperationException("Room '" + name + "' exists.");
         Room r = new Room(name, options ?? new RoomOptions());
         if (scene != null) r.CustomProperties["curScn"] = scene;
         rooms.Add(r);
@@ -74,7 +65,7 @@ public static class PhotonServer
     public static PhotonPlayer AddRemotePlayer(string nick, Hashtable props = null, Room room = null)
     {
         room = room ?? PhotonNetwork.room;
-        if (room == null) throw new InvalidOperationException("AddRemotePlayer: not in a room and no room given.");
+        if (room == null) throw new InvalidOperationException("AddRemotePlayer: no room.");
         PhotonPlayer p = new PhotonPlayer(false, room.nextId++, nick);
         p.CustomProperties.Merge(props);
         room.players.Add(p);
@@ -82,22 +73,7 @@ public static class PhotonServer
         return p;
     }
 
-    /// <summary>Another client leaves: its networked objects go, then OnPhotonPlayerDisconnected
-    /// (and OnMasterClientSwitched if it was master) follow next frame.</summary>
-    public static void RemoveRemotePlayer(PhotonPlayer p)
-    {
-        Room room = rooms.FirstOrDefault(r => r.players.Contains(p));
-        if (room == null || p.IsLocal) return;
-        PhotonPlayer master = room.Master;
-        room.players.Remove(p);
-        if (room.players.Count == 0) { rooms.Remove(room); return; }
-        if (room != PhotonNetwork.room) return;
-        foreach (PhotonView v in spawned.Where(v => v != null && v.owner == p).ToList()) UnityEngine.Object.Destroy(v.gameObject);
-        DeliverLater("OnPhotonPlayerDisconnected", p);
-        if (master != room.Master) DeliverLater("OnMasterClientSwitched", room.Master);
-    }
-
-    /// <summary>The connection is lost: out of the room, Disconnected, then OnDisconnectedFromPhoton.</summary>
+    /// <summary>The connection drops: out of the room, Disconnected, OnDisconnectedFromPhoton next frame.</summary>
     public static void DropConnection()
     {
         if (PhotonNetwork.room != null) LeaveSilently();
@@ -105,10 +81,10 @@ public static class PhotonServer
         DeliverLater("OnDisconnectedFromPhoton");
     }
 
-    /// <summary>Another client's RPC arrives: runs the [PunRPC] method on the view's object.</summary>
+    /// <summary>Another client's RPC arrives: the [PunRPC] method runs on the view's object.</summary>
     public static void Receive(PhotonView view, string method, params object[] args) => RunRpc(view, method, args ?? new object[0]);
 
-    /// <summary>An object another client instantiated (owner null: a scene object).</summary>
+    /// <summary>An object instantiated by another client (owner null: a scene object).</summary>
     public static GameObject InstantiateRemote(string prefabName, Vector3 position, Quaternion rotation, object[] data, PhotonPlayer owner)
         => Spawn(prefabName, position, rotation, data, owner);
 
@@ -117,7 +93,7 @@ public static class PhotonServer
         GameObject prefab = Host.FindPrefab(prefabName);
         if (prefab == null || prefab.GetComponent<PhotonView>() == null)
         {
-            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". It must be registered with the host and have a PhotonView.");
+            Debug.LogError("Failed to Instantiate prefab: " + prefabName + ". It needs registering with the host and a PhotonView.");
             return null;
         }
         return Host.Instantiate(prefab, position, rotation, go =>
@@ -127,12 +103,12 @@ public static class PhotonServer
                 v.viewID = ++lastViewId;
                 v.owner = owner;
                 v.instantiationData = data;
-                v.networkInstantiated = true;
                 spawned.Add(v);
             }
         });
     }
 
+    /// <summary>Leaves the room at once; the networked objects go, as PUN cleans up.</summary>
     internal static void LeaveSilently()
     {
         Room r = PhotonNetwork.room;
@@ -140,7 +116,7 @@ public static class PhotonServer
         if (r.players.Count == 0) rooms.Remove(r);
         PhotonNetwork.room = null;
         PhotonNetwork.player.ID = -1;
-        foreach (PhotonView v in spawned.ToList()) if (v != null) UnityEngine.Object.Destroy(v.gameObject);
+        foreach (PhotonView v in spawned) if (v != null) UnityEngine.Object.Destroy(v.gameObject);
         spawned.Clear();
     }
 
@@ -153,9 +129,8 @@ public static class PhotonServer
 
     internal static void DeliverLater(string callback, params object[] args) => Later(() => Deliver(callback, args));
 
-    /// <summary>Calls the method of that name on every live script, as PUN does: with the args
-    /// when the parameters fit, the args as one object[] when that is its only parameter, or
-    /// without them when it has none.</summary>
+    /// <summary>Calls the method of that name on every live script, as PUN does: with the args when
+    /// the parameters fit, as one object[] when that is its only parameter, or without them.</summary>
     internal static void Deliver(string callback, params object[] args)
     {
         foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(MonoBehaviour)))
@@ -165,53 +140,47 @@ public static class PhotonServer
             foreach (MethodInfo m in MethodsOf(mb, callback))
             {
                 ParameterInfo[] ps = m.GetParameters();
-                object[] call;
-                if (ps.Length == 0) call = null;
-                else if (Fits(ps, args)) call = args;
-                else if (ps.Length == 1 && ps[0].ParameterType == typeof(object[])) call = new object[] { args };
-                else continue;
+                object[] call = ps.Length == 0 ? null : Fits(ps, args) ? args
+                    : ps.Length == 1 && ps[0].ParameterType == typeof(object[]) ? new object[] { args } : ps;
+                if (call == ps) continue;
                 Call(mb, m, call);
                 break;
             }
         }
     }
 
+    /// <summary>Runs the [PunRPC] method of that name and arity on each script of the view's object.</summary>
     internal static void RunRpc(PhotonView view, string method, object[] args)
     {
         bool found = false;
         foreach (MonoBehaviour mb in view.GetComponents<MonoBehaviour>())
         {
-            if (mb == null) continue;
-            MethodInfo m = MethodsOf(mb, method).FirstOrDefault(x => x.IsDefined(typeof(PunRPC), true) && Fits(x.GetParameters(), args));
+            MethodInfo m = mb == null ? null : MethodsOf(mb, method).FirstOrDefault(x => x.IsDefined(typeof(PunRPC), true) && Fits(x.GetParameters(), args));
             if (m == null) continue;
             found = true;
             Call(mb, m, args);
         }
-        if (!found)
-            Debug.LogError("PhotonView with ID " + view.viewID + " has no [PunRPC] method \"" + method + "\" that takes " + args.Length + " argument(s).");
+        if (!found) Debug.LogError("PhotonView " + view.viewID + " has no [PunRPC] method " + method + " taking " + args.Length + " argument(s).");
     }
 
     static IEnumerable<MethodInfo> MethodsOf(MonoBehaviour mb, string name)
     {
         for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-            foreach (MethodInfo m in t.GetMethods(Members))
+            foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 if (m.Name == name) yield return m;
     }
 
-    static bool Fits(ParameterInfo[] ps, object[] args)
-    {
-        if (ps.Length != args.Length) return false;
-        for (int i = 0; i < ps.Length; i++)
-        {
-            Type t = ps[i].ParameterType;
-            if (args[i] == null ? t.IsValueType && Nullable.GetUnderlyingType(t) == null : !t.IsInstanceOfType(args[i])) return false;
-        }
-        return true;
-    }
+    static bool Fits(ParameterInfo[] ps, object[] args) =>
+        ps.Length == args.Length && ps.Select((p, i) => args[i] == null
+            ? !p.ParameterType.IsValueType || Nullable.GetUnderlyingType(p.ParameterType) != null
+            : p.ParameterType.IsInstanceOfType(args[i])).All(ok => ok);
 
-    static void Call(object target, MethodInfo m, object[] args)
+    /// <summary>Invokes, rethrowing the script's own exception; a coroutine result is started.</summary>
+    static void Call(MonoBehaviour mb, MethodInfo m, object[] args)
     {
-        try { m.Invoke(target, args); }
+        object result = null;
+        try { result = m.Invoke(mb, args); }
         catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
+        if (result is System.Collections.IEnumerator routine) mb.StartCoroutine(routine);
     }
 }

@@ -22,18 +22,14 @@ namespace ExitGames.Client.Photon
         /// <summary>Merges changes in; a null value removes its key.</summary>
         internal void Merge(Hashtable changes)
         {
-            if (changes == null) return;
-            foreach (var kv in changes)
-                if (kv.Value == null) Remove(kv.Key); else base[kv.Key] = kv.Value;
+            if (changes != null)
+                foreach (var kv in changes) if (kv.Value == null) Remove(kv.Key); else base[kv.Key] = kv.Value;
         }
-
-        public override string ToString() => "{" + string.Join(", ", this.Select(kv => kv.Key + "=" + kv.Value)) + "}";
     }
 }
 
 namespace Photon
 {
-    /// <summary>Base of the game's networked scripts: photonView is the PhotonView beside it.</summary>
     public class MonoBehaviour : UnityEngine.MonoBehaviour
     {
         public PhotonView photonView => GetComponent<PhotonView>();
@@ -44,22 +40,15 @@ public enum ClientState { PeerCreated, ConnectingToMasterserver, ConnectedToMast
 
 public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffered, AllViaServer, AllBufferedViaServer }
 
-/// <summary>Marks a method that PhotonView.RPC may call.</summary>
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
 
-public class TypedLobby
-{
-    public string Name;
-    public TypedLobby() { }
-    public TypedLobby(string name) { Name = name; }
-}
+public class TypedLobby { public string Name; }
 
 public class RoomOptions
 {
-    public byte MaxPlayers;               // 0: no limit
+    public byte MaxPlayers; // 0: no limit
     public bool IsVisible = true;
-    public bool IsOpen = true;
     public Hashtable CustomRoomProperties;
     public string[] CustomRoomPropertiesForLobby;
 }
@@ -74,7 +63,6 @@ public class Room
         Name = name;
         MaxPlayers = o.MaxPlayers;
         IsVisible = o.IsVisible;
-        IsOpen = o.IsOpen;
         CustomProperties = new Hashtable(o.CustomRoomProperties);
     }
 
@@ -82,42 +70,31 @@ public class Room
     public int PlayerCount => players.Count;
     public int MaxPlayers { get; set; }
     public bool IsVisible { get; set; }
-    public bool IsOpen { get; set; }
     public Hashtable CustomProperties { get; private set; }
 
-    /// <summary>The creator while it is in the room, else the player with the lowest ID.</summary>
+    /// <summary>The creator while it is in the room, else the lowest ID.</summary>
     internal PhotonPlayer Master => players.FirstOrDefault(p => p.ID == masterId) ?? players.OrderBy(p => p.ID).FirstOrDefault();
     internal bool HasSpace => MaxPlayers == 0 || players.Count < MaxPlayers;
 
-    /// <summary>Merges (a null value removes a key); in the current room every live script hears
-    /// OnPhotonCustomRoomPropertiesChanged(changed) right away.</summary>
+    /// <summary>Merges; in the current room OnPhotonCustomRoomPropertiesChanged(changed) goes out at once.</summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         if (propertiesToSet == null) return;
         CustomProperties.Merge(propertiesToSet);
-        if (this == PhotonNetwork.room)
-            PhotonServer.Deliver("OnPhotonCustomRoomPropertiesChanged", new Hashtable(propertiesToSet));
+        if (this == PhotonNetwork.room) PhotonServer.Deliver("OnPhotonCustomRoomPropertiesChanged", new Hashtable(propertiesToSet));
     }
-
-    public override string ToString() => $"Room '{Name}' {PlayerCount}/{MaxPlayers}";
 }
 
 public class PhotonPlayer
 {
-    public PhotonPlayer(bool isLocal, int id, string nickName)
-    {
-        IsLocal = isLocal;
-        ID = id;
-        NickName = nickName;
-    }
+    public PhotonPlayer(bool isLocal, int id, string nickName) { IsLocal = isLocal; ID = id; NickName = nickName; }
 
     public int ID { get; internal set; }
     public string NickName { get; set; }
     public bool IsLocal { get; private set; }
     public Hashtable CustomProperties { get; } = new Hashtable();
 
-    /// <summary>Merges (a null value removes a key); in a room, OnPhotonPlayerPropertiesChanged
-    /// (object[] { player, changed }) follows next frame.</summary>
+    /// <summary>Merges; in a room OnPhotonPlayerPropertiesChanged(object[] {player, changed}) follows next frame.</summary>
     public void SetCustomProperties(Hashtable propertiesToSet)
     {
         if (propertiesToSet == null) return;
@@ -126,8 +103,7 @@ public class PhotonPlayer
             PhotonServer.DeliverLater("OnPhotonPlayerPropertiesChanged", this, new Hashtable(propertiesToSet));
     }
 
-    /// <summary>A player of the current room by ID (the local player when not in a room).</summary>
     public static PhotonPlayer Find(int id) => PhotonNetwork.playerList.FirstOrDefault(p => p.ID == id);
 
-    public override string ToString() => $"#{ID:00} '{NickName}'";
+    public override string ToString() => "#" + ID + " '" + NickName + "'";
 }
