@@ -18,6 +18,8 @@ public static class World
         Host.RegisterScene("NewGuiTest", Menu);
         Host.RegisterScene("LoadingScene", Loading);
         Host.RegisterScene("test", Map);
+        Host.RegisterScene("test_2", Map); // the other two maps' scenes (RoomsCommonProperties)
+        Host.RegisterScene("test_3", Map);
         Host.Build(Prefabs);
     }
 
@@ -181,6 +183,7 @@ public static class World
         Ui<Text>("NotificationText", blink.transform);
 
         var board = Ui<UI_Fader>("Scoreboard", canvas).gameObject;
+        board.GetComponent<UI_Fader>().startAsHidden = true;
         var scoreboard = board.AddComponent<DeathmatchScoreboard>();
         scoreboard.MainPanel = Obj("MainPanel", board.transform, typeof(RectTransform));
         Labels(scoreboard, scoreboard.MainPanel.transform);

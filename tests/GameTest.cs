@@ -7,8 +7,12 @@ using UnityEngine;
 /// Each test starts from a fresh engine, server and PlayerPrefs, with the example's scenes and
 /// prefabs registered, and the game's static state as at launch.
 /// </summary>
-public abstract class GameTest
+public abstract class GameTest : System.IDisposable
 {
+    /// <summary>Serves the game's text files on this machine, as the menu's BetaChecker fetches them.</summary>
+    protected readonly FileServer files = new FileServer();
+    public void Dispose() => files.Dispose();
+
     protected GameTest()
     {
         World.Setup();

@@ -29,7 +29,7 @@ public static class PhotonNetwork
             return true;
         }
         connectionStateDetailed = ClientState.ConnectingToMasterserver;
-        PhotonServer.Later(() => { connectionStateDetailed = ClientState.Disconnected; PhotonServer.Deliver("OnFailedToConnectToPhoton"); });
+        PhotonServer.Later(() => { connectionStateDetailed = ClientState.PeerCreated; PhotonServer.Deliver("OnFailedToConnectToPhoton"); });
         return true;
     }
 

@@ -73,11 +73,11 @@ public static class PhotonServer
         return p;
     }
 
-    /// <summary>The connection drops: out of the room, Disconnected, OnDisconnectedFromPhoton next frame.</summary>
+    /// <summary>The connection drops: out of the room, back to PeerCreated as PUN does, OnDisconnectedFromPhoton next frame.</summary>
     public static void DropConnection()
     {
         if (PhotonNetwork.room != null) LeaveSilently();
-        PhotonNetwork.connectionStateDetailed = ClientState.Disconnected;
+        PhotonNetwork.connectionStateDetailed = ClientState.PeerCreated;
         DeliverLater("OnDisconnectedFromPhoton");
     }
 

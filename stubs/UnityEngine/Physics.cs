@@ -136,7 +136,8 @@ namespace UnityEngine
             foreach (Collider c in Colliders())
             {
                 float d = c.RayDistance(ray);
-                if (d < 0 || d > maxDistance || d >= best) continue;
+                // d == 0: the ray starts inside this collider, which Unity's raycasts don't report.
+                if (d <= 0 || d > maxDistance || d >= best) continue;
                 best = d;
                 Vector3 p = ray.GetPoint(d);
                 hit = new RaycastHit { collider = c, point = p, distance = d, normal = (p - c.WorldCenter).normalized };
