@@ -335,8 +335,12 @@ public static class World
         var player = Prefab("Player", typeof(Rigidbody));
         player.tag = "Player";
         player.GetComponent<Rigidbody>().useGravity = false;
-        player.AddComponent<SphereCollider>().radius = 0.4f;
-        Character(player.transform).gameObject.name = "InnerCharacter";
+        var body = player.AddComponent<CapsuleCollider>();
+        body.radius = 0.3f;
+        body.height = 1.8f;
+        body.center = new Vector3(0, 0.9f, 0);
+        var inner = Character(player.transform);
+        inner.gameObject.name = "InnerCharacter";
         player.AddComponent<FauxGravityBody>();
         player.AddComponent<AudioSource>();
         player.AddComponent<CharacterController_>();
@@ -346,7 +350,8 @@ public static class World
             new CarryWeapon { weaponIndex = 1, currentAmmo = WeaponCommonProperties.getAmmoSize(1), currentClip = WeaponCommonProperties.getClipSize(1) },
             new CarryWeapon { weaponIndex = 7, currentAmmo = WeaponCommonProperties.getAmmoSize(7), currentClip = WeaponCommonProperties.getClipSize(7) },
         };
-        var hand = Obj("Hand", player.transform).transform;
+        // After the 14 meshes, so the weapons turn with the aim.
+        var hand = Obj("Hand", inner.transform).transform;
         hand.localPosition = new Vector3(0.3f, 1f, 0);
         var shooter = player.AddComponent<WeaponShooter>();
         shooter.WeaponAngleReference = hand;

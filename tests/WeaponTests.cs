@@ -79,7 +79,7 @@ public class WeaponTests : GameTest
     public void RemoteCopyReplaysShooting()
     {
         EnterMatch();
-        var copy = Remote(-Vector3.up * 5.4f);
+        var copy = Remote(-Vector3.up * 5f);
         var view = copy.GetComponent<PhotonView>();
         PhotonServer.Receive(view, "SwitchWeaponSync", 1);
         PhotonServer.Receive(view, "ShootSync", true);
@@ -132,7 +132,7 @@ public class WeaponTests : GameTest
     public void RemoteSwitchLeavesHudAndNetworkAlone()
     {
         EnterMatch();
-        var copy = Remote(-Vector3.up * 5.4f);
+        var copy = Remote(-Vector3.up * 5f);
         int sent = PhotonServer.Outbox.Count;
         PhotonServer.Receive(copy.GetComponent<PhotonView>(), "SwitchWeaponSync", 7);
         var hand = copy.GetComponent<InHandWeapon>().weaponAndAnim;
@@ -151,9 +151,7 @@ public class WeaponTests : GameTest
         shooter.GetComponent<WeaponSwitcher>().SwitchWeapon(7);
         Vector3 up = shooter.WeaponAngleReference.up;
         float range = shooter.transform.position.magnitude + 1.1f;
-        // The landed body sits under the orbit, so the victim is raised onto it.
-        var victim = Remote(-up * range);
-        victim.GetComponent<Rigidbody>().isKinematic = true;
+        var victim = Remote(-up * 5f);
         CnInputManager.SetAxis("AimHorizontal", 1f);
         Host.Step();
         CnInputManager.SetAxis("AimHorizontal", 0f);
@@ -190,7 +188,7 @@ public class WeaponTests : GameTest
         Assert.Equal(0, props["kills"]);
         Assert.Equal(1, MatchStatsCommonScript.Stats_Deaths);
         Assert.Single(PhotonServer.Outbox, r => r.Method == "CreditKill" && Equals(r.Args[0], ann));
-        var body = PhotonNetwork.Instantiate("Player", -Vector3.up * 5.4f, Quaternion.identity, 0, new object[] { 0, 0, 0 });
+        var body = PhotonNetwork.Instantiate("Player", -Vector3.up * 5f, Quaternion.identity, 0, new object[] { 0, 0, 0 });
         Host.Step();
         PhotonServer.Receive(body.GetComponent<PhotonView>(), "SniperHit", ann);
         PhotonServer.Receive(body.GetComponent<PhotonView>(), "SniperHit", my);

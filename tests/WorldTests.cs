@@ -81,7 +81,7 @@ public class WorldTests : GameTest
     public void PlanetGravity()
     {
         var p = EnterMatch().transform;
-        Assert.Equal(5.4f, p.position.magnitude, 1);
+        Assert.Equal(5f, p.position.magnitude, 1);
         Assert.True(Vector3.Dot(p.up, p.position.normalized) > 0.999f);
         p.position = new Vector3(0, 0, 8);
         var bob = PhotonServer.AddRemotePlayer("Bob");
@@ -90,7 +90,7 @@ public class WorldTests : GameTest
         var tree = Make<Straightner>("Tree").transform;
         tree.position = new Vector3(0, 0, -6);
         Host.Run(2f);
-        Assert.Equal(5.4f, p.position.z, 1);
+        Assert.Equal(5f, p.position.z, 1);
         Assert.True(Vector3.Dot(p.up, Vector3.forward) > 0.999f);
         Assert.Equal(5.2f, on.transform.position.x, 1);
         Assert.Equal(-8f, off.transform.position.x, 3);
