@@ -25,7 +25,6 @@ public static class PhotonNetwork
         if (!PhotonServer.Offline)
         {
             connectionStateDetailed = ClientState.ConnectedToMaster;
-            PhotonServer.DeliverLater("OnConnectedToMaster");
             return true;
         }
         connectionStateDetailed = ClientState.ConnectingToMasterserver;
@@ -104,7 +103,6 @@ public static class PhotonNetwork
             if (room == null) return;
             PhotonServer.LeaveSilently();
             connectionStateDetailed = ClientState.ConnectedToMaster;
-            PhotonServer.Deliver("OnLeftRoom");
         });
         return true;
     }

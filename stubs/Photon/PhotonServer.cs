@@ -60,8 +60,7 @@ public static class PhotonServer
 
     public static Room FindRoom(string name) => rooms.FirstOrDefault(r => r.Name == name);
 
-    /// <summary>Another client in the room (default: the current one) with the next free ID;
-    /// in the current room OnPhotonPlayerConnected(player) follows next frame.</summary>
+    /// <summary>Another client in the room (default: the current one) with the next free ID.</summary>
     public static PhotonPlayer AddRemotePlayer(string nick, Hashtable props = null, Room room = null)
     {
         room = room ?? PhotonNetwork.room;
@@ -69,7 +68,6 @@ public static class PhotonServer
         PhotonPlayer p = new PhotonPlayer(false, room.nextId++, nick);
         p.CustomProperties.Merge(props);
         room.players.Add(p);
-        if (room == PhotonNetwork.room) DeliverLater("OnPhotonPlayerConnected", p);
         return p;
     }
 

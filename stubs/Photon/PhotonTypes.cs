@@ -43,7 +43,7 @@ public enum PhotonTargets { All, Others, MasterClient, AllBuffered, OthersBuffer
 [AttributeUsage(AttributeTargets.Method)]
 public class PunRPC : Attribute { }
 
-public class TypedLobby { public string Name; }
+public class TypedLobby { }
 
 public class RoomOptions
 {
@@ -94,14 +94,8 @@ public class PhotonPlayer
     public bool IsLocal { get; private set; }
     public Hashtable CustomProperties { get; } = new Hashtable();
 
-    /// <summary>Merges; in a room OnPhotonPlayerPropertiesChanged(object[] {player, changed}) follows next frame.</summary>
-    public void SetCustomProperties(Hashtable propertiesToSet)
-    {
-        if (propertiesToSet == null) return;
-        CustomProperties.Merge(propertiesToSet);
-        if (PhotonNetwork.room != null && PhotonNetwork.room.players.Contains(this))
-            PhotonServer.DeliverLater("OnPhotonPlayerPropertiesChanged", this, new Hashtable(propertiesToSet));
-    }
+    /// <summary>Merges; a null value removes its key.</summary>
+    public void SetCustomProperties(Hashtable propertiesToSet) => CustomProperties.Merge(propertiesToSet);
 
     public static PhotonPlayer Find(int id) => PhotonNetwork.playerList.FirstOrDefault(p => p.ID == id);
 

@@ -10,7 +10,6 @@ public class PhotonView : MonoBehaviour
     public PhotonPlayer owner;
     public object[] instantiationData;
 
-    public int ownerId => owner != null ? owner.ID : 0;
     /// <summary>A scene view is the master client's, or this client's outside a room.</summary>
     public bool isMine => owner != null ? owner.IsLocal : PhotonNetwork.isMasterClient || PhotonNetwork.room == null;
 

@@ -26,7 +26,6 @@ namespace UnityEngine
             Console.WriteLine(message);
         }
         public static void LogError(object message) => Log(message);
-        public static void LogWarning(object message) => Log(message);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
 
@@ -48,7 +47,6 @@ namespace UnityEngine
         public static void Quit() => QuitRequested = true;
         public static void OpenURL(string url) => OpenedUrls.Add(url);
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
-        public static string loadedLevelName => Host.ActiveScene;
     }
 
     public static class PlayerPrefs
@@ -60,7 +58,6 @@ namespace UnityEngine
         public static void SetString(string key, string value) => values[key] = value;
         public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() => values.Clear();
-        public static void Save() { }
     }
 
     public class YieldInstruction { }
@@ -144,7 +141,6 @@ namespace UnityEngine
         Material mat;
         bool instanced;
         public bool enabled = true;
-        public Material sharedMaterial { get => mat; set { mat = value; instanced = false; } }
         /// <summary>As in Unity, the first read makes this renderer its own copy of the material.</summary>
         public Material material
         {

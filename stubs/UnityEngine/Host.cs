@@ -228,7 +228,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour mb, string method, double when) => invokes.Add((mb, method, when));
         internal static void CancelInvokes(MonoBehaviour mb, string method) =>
             invokes.RemoveAll(i => i.mb == mb && (method == null || i.method == method));
-        internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(i => i.mb == mb && i.method == method);
 
         static bool Ready(Coroutine co)
         {

@@ -9,7 +9,6 @@ namespace UnityEngine
 {
     [Flags]
     public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
     public class Rigidbody : Component
     {
@@ -18,22 +17,9 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
         public RigidbodyConstraints constraints { get; set; }
 
-        public void AddForce(Vector3 force) => AddForce(force, ForceMode.Force);
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * (Time.fixedDeltaTime / mass); break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion q) => transform.rotation = q;
+        public void AddForce(Vector3 force) => velocity += force * (Time.fixedDeltaTime / mass);
     }
 
     public abstract class Collider : Component
@@ -144,8 +130,6 @@ namespace UnityEngine
             }
             return best != float.PositiveInfinity;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity) =>
-            Raycast(new Ray(origin, direction), out _, maxDistance);
 
         internal static float RaySphere(Ray ray, Vector3 c, float r)
         {
@@ -171,7 +155,6 @@ namespace UnityEngine
             {
                 if (rb.isKinematic) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
-                if (rb.drag > 0) rb.velocity *= Math.Max(0f, 1f - rb.drag * dt);
                 Transform t = rb.transform;
                 t.position += rb.velocity * dt;
                 if ((rb.constraints & RigidbodyConstraints.FreezeRotation) == 0 && rb.angularVelocity.sqrMagnitude > 0)
