@@ -24,7 +24,7 @@ public class WorldTests : GameTest
         PickupItemCommonProperties.CreateItem(Host.FindPrefab("ItemPickup"), new Vector3(0, 0, 8), Quaternion.identity, 2, Vector3.right, Vector3.up);
         var item = Find<PickupItemCommonProperties>();
         int id = item.photonView.viewID;
-        Assert.Equal(new[] { false, false, true }, item.transform.Cast<Transform>().Select(t => t.gameObject.activeSelf));
+        Assert.Equal(new[] { false, false, true }, Enumerable.Range(0, 3).Select(i => item.transform.GetChild(i).gameObject.activeSelf));
         Assert.Equal(Vector3.right, item.GetComponent<Rigidbody>().velocity);
         Host.Run(20f);
         Assert.Contains(PhotonServer.Outbox, r => r.Method == "LateDestroyItm");
