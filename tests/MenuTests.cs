@@ -34,6 +34,18 @@ public class MenuTests : GameTest
     }
 
     [Fact]
+    public void BetaCheck_FailedConnectRetriedOnNextPass()
+    {
+        PhotonServer.Offline = true;
+        Host.LoadScene("NewGuiTest");
+        Host.Run(2.1f);
+        Assert.False(PhotonNetwork.connected);
+        PhotonServer.Offline = false;
+        Host.Run(2f);
+        Assert.True(PhotonNetwork.connected);
+    }
+
+    [Fact]
     public void BetaCheck_ErrorLoggedAndRetried_CacheUsed()
     {
         Debug.Logs.Clear();
