@@ -12,7 +12,7 @@ using System.Threading.Tasks;
 public sealed class FileServer : IDisposable
 {
     readonly HttpListener listener = new HttpListener();
-    public readonly Dictionary<string, string> Files = new Dictionary<string, string>();
+    readonly Dictionary<string, string> files = new Dictionary<string, string>();
 
     public FileServer()
     {
@@ -36,12 +36,18 @@ public sealed class FileServer : IDisposable
             catch (Exception) { return; }
             string name = ctx.Request.Url.AbsolutePath.Substring(ctx.Request.Url.AbsolutePath.LastIndexOf('/') + 1);
             string text;
-            lock (Files) Files.TryGetValue(name, out text);
+            lock (files) files.TryGetValue(name, out text);
             ctx.Response.StatusCode = text == null ? 404 : 200;
             byte[] body = Encoding.UTF8.GetBytes(text ?? "not found");
             ctx.Response.OutputStream.Write(body, 0, body.Length);
             ctx.Response.Close();
         }
+    }
+
+    /// <summary>Serves text under that file name from now on.</summary>
+    public void Serve(string name, string text)
+    {
+        lock (files) files[name] = text;
     }
 
     public void Dispose()

@@ -13,8 +13,8 @@ public static class Program
     public static int Main()
     {
         using var files = new FileServer();
-        files.Files["beta-version.txt"] = "0.9";
-        files.Files["hall-of-fame.txt"] = "\n1. First supporters";
+        files.Serve("beta-version.txt", "0.9");
+        files.Serve("hall-of-fame.txt", "\n1. First supporters");
         World.Setup();
 
         Host.LoadScene("NewGuiTest");
@@ -86,12 +86,14 @@ public static class Program
         }
     }
 
-    /// <summary>The page whose elements are turned on.</summary>
-    public static string OpenPage(MainMenuManager menu) =>
+    /// <summary>The pages whose elements are all turned on.</summary>
+    public static string[] OpenPages(MainMenuManager menu) =>
         typeof(MainMenuManager).GetFields().Where(f => f.FieldType == typeof(UI_InterfacePage))
             .Select(f => (UI_InterfacePage)f.GetValue(menu))
             .Where(p => p.pageUiElements.All(e => e.element.GetComponent<Animator>().GetBool("TurnedOn")))
-            .Select(p => p.name).FirstOrDefault() ?? "none";
+            .Select(p => p.name).ToArray();
+
+    static string OpenPage(MainMenuManager menu) => string.Join(", ", OpenPages(menu));
 
     static void Print(string step, string text) => Console.WriteLine("[" + step + "] " + text);
 }

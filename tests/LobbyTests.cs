@@ -251,7 +251,7 @@ public class LobbyTests : GameTest
         Host.Run(0.5f);
         Assert.Null(PhotonNetwork.room);
         var menu = Find<MainMenuManager>();
-        Assert.Equal("MatchStatsPage", Program.OpenPage(menu));
+        Assert.Equal(new[] { "MatchStatsPage" }, Program.OpenPages(menu));
         var stats = Find<MatchStatsCommonScript>();
         Assert.Equal("1", stats.txtStats_PlayersKilled.text);
         Assert.Equal("+ 25 exp", stats.txtStats_PlayersKilled_Exp.text);

@@ -5,9 +5,6 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-
-    void Serve(string name, string text) { lock (files.Files) files.Files[name] = text; }
-
     static MainMenuManager Menu()
     {
         Host.LoadScene("NewGuiTest");
@@ -15,15 +12,11 @@ public class MenuTests : GameTest
         return Find<MainMenuManager>();
     }
 
-    static string[] Open(MainMenuManager m) =>
-        typeof(MainMenuManager).GetFields().Select(f => f.GetValue(m)).OfType<UI_InterfacePage>()
-            .Where(p => p.pageUiElements.All(e => e.element.GetComponent<Animator>().GetBool("TurnedOn"))).Select(p => p.name).ToArray();
-
     [Fact]
     public void BetaCheck_SameVersion_ConnectsAndCachesFame()
     {
-        Serve("beta-version.txt", "0.9");
-        Serve("hall-of-fame.txt", "\n1. Ann");
+        files.Serve("beta-version.txt", "0.9");
+        files.Serve("hall-of-fame.txt", "\n1. Ann");
         Host.LoadScene("NewGuiTest");
         Program.RunUntil(() => PhotonNetwork.connected && PlayerPrefs.HasKey("HallOfFameString"), 60);
         Assert.True(PhotonNetwork.connected);
@@ -59,7 +52,7 @@ public class MenuTests : GameTest
         Assert.Equal("Ann", PhotonNetwork.playerName);
         var beta = Find<BetaChecker>();
         Assert.False(beta.Blocker.activeSelf);
-        Serve("beta-version.txt", "1.0");
+        files.Serve("beta-version.txt", "1.0");
         Program.RunUntil(() => beta.Blocker.activeSelf, 60);
         Assert.True(beta.Blocker.activeSelf);
     }
@@ -67,7 +60,7 @@ public class MenuTests : GameTest
     [Fact]
     public void HallOfFame_ShowsList_PanelSnapsAfterHalfSecond()
     {
-        Serve("hall-of-fame.txt", "\n1. Ann");
+        files.Serve("hall-of-fame.txt", "\n1. Ann");
         var menu = Menu();
         Program.RunUntil(() => HallOfFame.HallOfFameText == "\n1. Ann", 60);
         var fame = Find<HallOfFame>();
@@ -78,7 +71,7 @@ public class MenuTests : GameTest
         Assert.Equal(-300f, fame.transform.localPosition.y);
         Host.Run(0.2f);
         Assert.Equal(0f, fame.transform.localPosition.y);
-        Assert.Equal(new[] { "HallOfFamePage" }, Open(menu));
+        Assert.Equal(new[] { "HallOfFamePage" }, Program.OpenPages(menu));
     }
 
     [Fact]
@@ -87,16 +80,16 @@ public class MenuTests : GameTest
         PlayerPrefs.SetInt("SelectedCharacterIndex", 2);
         PlayerPrefs.SetInt("SelectedSkinIndex", 1);
         var menu = Menu();
-        Assert.Equal(new[] { "StartMenuPage" }, Open(menu));
+        Assert.Equal(new[] { "StartMenuPage" }, Program.OpenPages(menu));
         menu._Button_StartPage_Play();
         Host.Run(0.5f);
-        Assert.Equal(new[] { "ProfilePage" }, Open(menu));
+        Assert.Equal(new[] { "ProfilePage" }, Program.OpenPages(menu));
         Assert.Equal("Citizen 2 skin 1", menu.GetComponent<ProfileManager>().CharacterPreview.baseMesh.material.name);
         Assert.False(Find<RotatorScript>().enabled);
         menu._Button_PlayPage_Back();
         menu._Button_StartPage_Play();
         Host.Run(0.5f);
-        Assert.Equal(new[] { "PlayMenuPage" }, Open(menu));
+        Assert.Equal(new[] { "PlayMenuPage" }, Program.OpenPages(menu));
         Assert.True(menu.PlayMenuPage.pageUiElements[1].element.GetComponent<Button>().interactable);
         Assert.False(menu.ProfilePage.pageUiElements[1].element.GetComponent<Button>().interactable);
     }
@@ -121,9 +114,9 @@ public class MenuTests : GameTest
     {
         Menu();
         MatchStatsCommonScript.EnteredAMatch = true;
-        Assert.Equal(new[] { "BetaTesterPage" }, Open(Menu()));
+        Assert.Equal(new[] { "BetaTesterPage" }, Program.OpenPages(Menu()));
         Assert.False(MatchStatsCommonScript.EnteredAMatch);
-        Assert.Equal(new[] { "StartMenuPage" }, Open(Menu()));
+        Assert.Equal(new[] { "StartMenuPage" }, Program.OpenPages(Menu()));
     }
 
     [Fact]
@@ -135,13 +128,13 @@ public class MenuTests : GameTest
         Host.Run(0.3f);
         Assert.Equal("Champion", pledges.PledgeHeadingText.text);
         Assert.Equal("Names you in the hall of fame.", pledges.PledgeText.text);
-        Assert.Equal(new[] { "PledgeConfirmerPage" }, Open(menu));
+        Assert.Equal(new[] { "PledgeConfirmerPage" }, Program.OpenPages(menu));
         pledges._OnConfirmButtonClicked();
         Host.Run(0.3f);
-        Assert.Equal(new[] { "PlayMenuPage" }, Open(menu));
+        Assert.Equal(new[] { "PlayMenuPage" }, Program.OpenPages(menu));
         pledges._OnBackButtonClicked();
         Host.Run(0.3f);
-        Assert.Equal(new[] { "PledgeMenuPage" }, Open(menu));
+        Assert.Equal(new[] { "PledgeMenuPage" }, Program.OpenPages(menu));
     }
 
     [Fact]
