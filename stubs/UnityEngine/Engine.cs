@@ -140,7 +140,6 @@ namespace UnityEngine
     {
         Material mat;
         bool instanced;
-        public bool enabled = true;
         /// <summary>As in Unity, the first read makes this renderer its own copy of the material.</summary>
         public Material material
         {
@@ -197,7 +196,6 @@ namespace UnityEngine
         public int PlayCount;
         public readonly List<AudioClip> OneShots = new List<AudioClip>();
         public void Play() { isPlaying = true; PlayCount++; }
-        public void Stop() => isPlaying = false;
         public void PlayOneShot(AudioClip c) => OneShots.Add(c);
     }
 
