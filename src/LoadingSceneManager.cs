@@ -28,6 +28,8 @@ public class LoadingSceneManager : MonoBehaviour {
 
 	void Start()
 	{
+		// Makes joining clients follow the master's PhotonNetwork.LoadLevel into the map scene.
+		PhotonNetwork.automaticallySyncScene = true;
 		switch(loadingType)
 		{
 		case LoadingType.CreateRoom:
@@ -74,8 +76,6 @@ public class LoadingSceneManager : MonoBehaviour {
 
 		RoomOptions roomOptions = new RoomOptions() { MaxPlayers = 6,CustomRoomProperties = Roomproperties,CustomRoomPropertiesForLobby=customRoomPropertiesForLobby, IsVisible = Visiblity };
 
-		// Makes joining clients follow the master's PhotonNetwork.LoadLevel into the map scene.
-		PhotonNetwork.automaticallySyncScene = true;
 		PhotonNetwork.CreateRoom(ServerName, roomOptions, null);
 
 	}

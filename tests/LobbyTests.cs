@@ -101,7 +101,6 @@ public class LobbyTests : GameTest
     public void JoinByName_EntersRoomAndMap()
     {
         PhotonServer.AddRoom("Alpha", scene: "test");
-        PhotonNetwork.automaticallySyncScene = true; // left on by an earlier create in the session
         Load(Loading.LoadingType.JoinSpecificRoom, "Alpha");
         Host.Run(0.1f);
         Assert.Equal("Alpha", PhotonNetwork.room.Name);
