@@ -22,4 +22,13 @@ public class WeaponInventory : MonoBehaviour {
 			GetComponent<WeaponSwitcher> ().SwitchWeapon (carryWeapons [PrimaryWeaponIndex].weaponIndex);
 		}
 	}
+
+	void Update () {
+		// The HUD's switch button steps to the next carried slot, after the last back to the first.
+		if (GetComponent<PhotonView> ().isMine && CnControls.CnInputManager.GetButtonDown ("SwitchWeapon")) {
+			GetComponent<WeaponShooter> ().StopReloading ();
+			PrimaryWeaponIndex = (PrimaryWeaponIndex + 1) % carryWeapons.Length;
+			GetComponent<WeaponSwitcher> ().SwitchWeapon (carryWeapons [PrimaryWeaponIndex].weaponIndex);
+		}
+	}
 }

@@ -290,6 +290,7 @@ public class WeaponShooter : MonoBehaviour {
     }
 
     void ShootSniper() {
+        ReduceClip();
         StartCoroutine(MuzzleFlasher());
         // The range is the current distance from the planet centre plus 1.1, so the rotator orbits
         // just outside the player's radius.

@@ -112,7 +112,10 @@ public class WeaponTests : GameTest
         Assert.Same(hand[1].shootingParticleSystem, shooter.BulletParticleSystem);
         Assert.Equal("Weapon 1", sprite.sprite.name);
         Assert.True(Sent("SwitchWeaponSync", 1));
-        shooter.GetComponent<WeaponSwitcher>().SwitchWeapon(7);
+        var hud = Find<WeaponUiHandler>();
+        CnInputManager.PressButton("SwitchWeapon");
+        Host.Step();
+        Assert.Equal(new[] { "5", "15" }, new[] { hud.primaryWeaponClip.text, hud.primaryWeaponAmmos.text });
         Assert.False(hand[1].Weapon.activeSelf);
         Assert.True(hand[7].Weapon.activeSelf);
         Assert.Equal(2, Anim(shooter).GetInteger("WeaponType_int"));
@@ -121,6 +124,19 @@ public class WeaponTests : GameTest
         Assert.Equal("shot 7", shooter.weaponAssets.shootAudioClip.name);
         Assert.Equal(hand[7].WeaponBarrel.transform.position, shooter.weaponAssets.Muzzle.transform.position);
         Assert.True(Sent("SwitchWeaponSync", 7));
+        var slots = shooter.GetComponent<WeaponInventory>().carryWeapons;
+        slots[0].currentClip = 10;
+        slots[1].currentClip = 2;
+        CnInputManager.PressButton("SwitchWeapon");
+        Host.Step();
+        Assert.True(hand[1].Weapon.activeSelf && Sent("SwitchWeaponSync", 1));
+        Assert.Equal("Weapon 1", sprite.sprite.name);
+        CnInputManager.PressButton("Reload");
+        Host.Run(0.5f);
+        CnInputManager.PressButton("SwitchWeapon");
+        Host.Run(1.5f);
+        Assert.Equal(new[] { 10, 2, 150, 15 }, new[] { slots[0].currentClip, slots[1].currentClip, slots[0].currentAmmo, slots[1].currentAmmo });
+        Assert.False(Anim(shooter).GetBool("Reload_b"));
         int sent = PhotonServer.Outbox.Count;
         shooter.GetComponent<WeaponSwitcher>().SwitchWeapon(-1);
         Assert.False(hand[7].Weapon.activeSelf);
@@ -147,8 +163,8 @@ public class WeaponTests : GameTest
     public void SniperShotOrbitsHitsAndFades()
     {
         var shooter = EnterMatch();
-        shooter.GetComponent<WeaponInventory>().PrimaryWeaponIndex = 1;
-        shooter.GetComponent<WeaponSwitcher>().SwitchWeapon(7);
+        CnInputManager.PressButton("SwitchWeapon");
+        Host.Step();
         Vector3 up = shooter.WeaponAngleReference.up;
         float range = shooter.transform.position.magnitude + 1.1f;
         var victim = Remote(-up * 5f);
@@ -156,6 +172,7 @@ public class WeaponTests : GameTest
         Host.Step();
         CnInputManager.SetAxis("AimHorizontal", 0f);
         var shot = Find<SniperRotator>();
+        Assert.Equal(4, shooter.GetComponent<WeaponInventory>().carryWeapons[1].currentClip);
         var trail = shot.MainTrailRenderer;
         Assert.Equal(range, trail.position.magnitude, 2);
         Assert.True(Vector3.Dot(trail.position.normalized, up) > 0.99f);
