@@ -43,6 +43,11 @@ public class Pun_HealthManager : Photon.MonoBehaviour {
 
 			photonView.RPC ("CreditKill", PhotonTargets.All, shooterId);
 		}
+
+		// A lone player is in zombie mode, so their death restarts the waves.
+		if (PhotonNetwork.room.PlayerCount == 1) {
+			FindObjectOfType<ZombieWaveManager> ().RestartWaves ();
+		}
 	}
 
 	/// <summary>

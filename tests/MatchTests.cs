@@ -164,16 +164,19 @@ public class MatchTests : GameTest
         Assert.Null(msg.text);
         Assert.Null(Find<ZombieDropShip>());
         Host.Run(1f);
-        Assert.Equal("Wave Multiplier x1", msg.text);
+        Assert.Equal(("Zombies have invaded the planet", Color.blue), (msg.text, msg.color));
         Assert.Equal("Wave 1", blink.GetComponentInChildren<Text>().text);
+        Host.Run(2f);
+        Assert.Equal(("Wave Multiplier x1", Color.yellow), (msg.text, msg.color));
         Assert.True(blink.GetComponent<Animator>().GetBool("Blink"));
-        Host.Run(10f);
+        Host.Run(8f);
+        Assert.Equal("", msg.text);
         Assert.False(blink.GetComponent<Animator>().GetBool("Blink"));
         Assert.Equal(6, Zombies().Length);
         Assert.Equal(6, ZombieCommonScript.ZombieCount);
         foreach (var z in Zombies().Take(3)) Object.Destroy(z.gameObject);
         Host.Run(1.1f);
-        Assert.Equal("Wave Multiplier x1", msg.text);
+        Assert.Equal("", msg.text);
         Object.Destroy(Zombies()[0].gameObject);
         Host.Run(1.1f);
         Assert.Equal("Wave Multiplier x2", msg.text);
@@ -203,12 +206,17 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void WavesRestartAfterPlayerDeath()
+    public void LonePlayersOwnDeathRestartsWaves()
     {
         EnterMatch();
         Host.Run(17f);
         var waves = Find<ZombieWaveManager>();
-        waves.RestartWaves();
+        CnControls.CnInputManager.PressButton("SwitchWeapon");
+        CnControls.CnInputManager.SetAxis("AimHorizontal", 1f);
+        Host.Run(1.6f);
+        CnControls.CnInputManager.SetAxis("AimHorizontal", 0f);
+        Program.RunUntil(() => waves.playerDead, 3f);
+        Assert.Equal(1, PhotonNetwork.player.CustomProperties["suicides"]);
         foreach (var z in Zombies().Take(4)) Object.Destroy(z.gameObject);
         Host.Run(3.1f);
         Assert.Equal(0, ZombieCommonScript.ZombieCount);
