@@ -174,7 +174,9 @@ public static class World
         ui.PickupButtonWeaponImage = Ui<Image>("PickupButtonWeapon", hud.transform);
         ui.pickupWeaponImage = Ui<Image>("PickupWeaponImage", hud.transform);
         ui.PickWeaponButtonAnimator = Obj("PickAnimator", hud.transform);
-        hud.AddComponent<GUI_SoundManager_Ingame>().audioClip_ClickReload = new AudioClip { name = "reload click" };
+        var sounds = hud.AddComponent<GUI_SoundManager_Ingame>();
+        sounds.audioClip_Click = new AudioClip { name = "click" };
+        sounds.audioClip_ClickReload = new AudioClip { name = "reload click" };
 
         var messages = Ui<OnScreenMessageManager>("Messages", canvas);
         messages.MessageText = Ui<Text>("MessageText", messages.transform);
@@ -189,6 +191,8 @@ public static class World
         Labels(scoreboard, scoreboard.MainPanel.transform);
         foreach (var text in board.GetComponentsInChildren<Text>(true))
             text.gameObject.AddComponent<UI_ColorManager>().FinalColor = Color.white;
+        var voting = Ui<VotingManager>("Voting", canvas);
+        Labels(voting, voting.transform);
 
         var camera = Obj("PlayerCamera").AddComponent<CameraController>();
         camera.NearestPosition = new Vector3(0, 6, -3);
@@ -288,6 +292,7 @@ public static class World
 
         var mine = Prefab("Mine", typeof(Rigidbody), typeof(GravityAttractor)).AddComponent<LaunchedMine>();
         mine.GetComponent<Rigidbody>().useGravity = false;
+        mine.GetComponent<Rigidbody>().drag = 1f; // a throw is near orbital speed on this small planet
         mine.finalSize = 1f;
         mine.ExplosionPrefab = explosion;
         mine.MainMesh = Obj("Mesh", mine.transform).transform;
@@ -296,6 +301,7 @@ public static class World
         mine.Glow = Obj("Glow", mine.transform);
         mine.Glow.SetActive(false);
         Trigger(mine.gameObject, 0.3f);
+        mine.gameObject.AddComponent<BoxCollider>().size = new Vector3(0.6f, 0.15f, 0.6f); // solid, so it lands
 
         var vortex = Prefab("VortexRotator").AddComponent<VortexRotator>();
         vortex.RotateSpeed = 40f;
@@ -308,6 +314,7 @@ public static class World
             var child = Obj("Child " + i, holder.transform);
             child.transform.localRotation = Quaternion.Euler(30, 90 * i, 0);
             child.AddComponent<Rigidbody>().useGravity = false;
+            child.AddComponent<GravityAttractor>();
             child.AddComponent<SkyblasterChild>().ExplosionPrefab = explosion;
             Trigger(child, 0.2f);
         }
@@ -375,6 +382,7 @@ public static class World
             weapon.SetActive(false);
             var barrel = Obj("Barrel", weapon.transform);
             barrel.transform.localPosition = new Vector3(0, 0, 0.5f);
+            barrel.transform.localRotation = Quaternion.Euler(0, -90, 0); // the muzzle's right along the aim
             inHand.weaponAndAnim[i] = new WeaponAndAnim
             {
                 Weapon = weapon, AssociatedAnimIndex = i < 7 ? 1 : 2, WeaponBarrel = barrel,

@@ -38,21 +38,11 @@ public class MatchTests : GameTest
         Assert.Empty(Host.Errors);
     }
 
-    static VotingManager Voting() => Host.Build(() =>
-    {
-        var v = World.Obj("Voting").AddComponent<VotingManager>();
-        v.mapName = World.Ui<Text>("Map", v.transform);
-        v.gameType = World.Ui<Text>("Type", v.transform);
-        v.testText = World.Ui<Text>("Counts", v.transform);
-        return v;
-    });
-
     [Fact]
     public void VotesMoveBetweenOptions()
     {
         EnterMatch();
-        var v = Voting();
-        Host.Step();
+        var v = Find<VotingManager>();
         var room = PhotonNetwork.room.CustomProperties;
         int C(string k) => (int)room[k];
         Assert.Equal(new[] { 0, 0, 0, 0, 0, 0 }, new[] { "mv_-1", "mv_0", "mv_1", "mv_2", "gtv_-1", "gtv_0" }.Select(C));
@@ -75,11 +65,11 @@ public class MatchTests : GameTest
     [Fact]
     public void JoinerKeepsVotesAndMPicksAmongTies()
     {
-        PhotonServer.AddRoom("r", new RoomOptions { CustomRoomProperties = P("mv_-1", 5, "mv_0", 2, "mv_1", 1, "mv_2", 2, "gtv_-1", 3, "gtv_0", 1) });
+        PhotonServer.AddRoom("r", new RoomOptions { CustomRoomProperties = P("m", 0, "t", 0, "mv_-1", 5, "mv_0", 2, "mv_1", 1, "mv_2", 2, "gtv_-1", 3, "gtv_0", 1) });
         PhotonNetwork.ConnectUsingSettings("0.9");
         PhotonNetwork.JoinRoom("r");
         Host.Step();
-        Voting();
+        Host.LoadScene("test");
         Host.Step();
         Assert.Equal(2, PhotonNetwork.room.CustomProperties["mv_0"]);
         int from = Debug.Logs.Count;

@@ -86,11 +86,14 @@ public class ProjectileTests : GameTest
     [Fact]
     public void MineTriggersAndExplodes()
     {
-        Fire(9);
+        var s = Fire(9);
         var mine = Find<LaunchedMine>();
         int id = mine.photonView.viewID;
-        Assert.True(mine.GetComponent<Rigidbody>().velocity.magnitude > 4f);
-        Host.Run(1.6f);
+        var rb = mine.GetComponent<Rigidbody>();
+        Assert.True(rb.velocity.magnitude > 4f && Vector3.Dot(rb.velocity.normalized, s.WeaponAngleReference.forward) > 0.99f);
+        Host.Run(4.5f);
+        Assert.True(rb.velocity.magnitude < 0.1f);
+        Assert.InRange(mine.transform.position.magnitude, World.PlanetRadius, World.PlanetRadius + 0.5f);
         Ball(mine.transform.position, true);
         Host.Step();
         Assert.Contains(PhotonServer.Outbox, r => r.Method == "GetMineTrigger" && r.Targets == PhotonTargets.AllBuffered);
@@ -171,6 +174,9 @@ public class ProjectileTests : GameTest
         Host.Run(0.06f);
         Assert.False(kids[0]);
         Assert.Equal(2, Blasts.Length);
+        Host.Run(5f);
+        Assert.All(kids, k => Assert.False(k));
+        Assert.Equal(5, Blasts.Length);
     }
 
     [Fact]

@@ -244,7 +244,7 @@ public class WorldTests : GameTest
         {
             CnInputManager.PressButton(b);
             Host.Step();
-            Assert.Equal(b == "pause" ? null : "reload click", src.clip?.name);
+            Assert.Equal(b == "pause" ? "click" : "reload click", src.clip.name);
         }
         Assert.Equal(2, src.PlayCount);
     }
@@ -253,14 +253,16 @@ public class WorldTests : GameTest
     public void RagdollCopy()
     {
         var model = World.Obj("Model").transform;
-        var hip = World.Obj("Hip", model, typeof(Rigidbody), typeof(BoxCollider));
+        var hip = World.Obj("Hip", model, typeof(Rigidbody), typeof(BoxCollider), typeof(CapsuleCollider));
         hip.GetComponent<Rigidbody>().mass = 3f;
         var box = hip.GetComponent<BoxCollider>();
         box.size = Vector3.one * 2;
+        box.center = hip.GetComponent<CapsuleCollider>().center = Vector3.up;
         box.enabled = false;
         var leg = Make<SphereCollider>("Leg", model);
         leg.radius = 0.7f;
         leg.isTrigger = true;
+        leg.center = Vector3.right;
         var doll = World.Obj("Doll");
         var myHip = World.Obj("Hip", doll.transform);
         var myLeg = Make<SphereCollider>("Leg", doll.transform);
@@ -277,6 +279,7 @@ public class WorldTests : GameTest
         Assert.True(myBox.size == box.size && !myBox.enabled);
         Assert.Equal(myLeg, myLeg.gameObject.GetComponents<SphereCollider>().Single());
         Assert.True(myLeg.radius == 0.7f && !myLeg.isTrigger);
+        Assert.Equal(new[] { Vector3.up, Vector3.up, Vector3.right }, new[] { myBox.center, myHip.GetComponent<CapsuleCollider>().center, myLeg.center });
         Assert.Null(Copier.GetCopyOf<Collider>(myLeg, box));
     }
 

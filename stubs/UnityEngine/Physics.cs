@@ -1,6 +1,7 @@
 // Stand-in for Unity's physics, written for this project and kept plain: rigidbodies move by their
-// velocity each fixed step, forces change velocity, bodies are pushed out of static colliders, and
-// trigger messages go to both objects of an overlapping pair where one collider is a trigger.
+// velocity each fixed step, slowed by their drag, forces change velocity, bodies are pushed out of
+// static colliders, and trigger messages go to both objects of an overlapping pair where one
+// collider is a trigger.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -17,6 +18,7 @@ namespace UnityEngine
         public bool isKinematic { get; set; }
         public bool useGravity { get; set; } = true;
         public float mass { get; set; } = 1f;
+        public float drag { get; set; }
         public RigidbodyConstraints constraints { get; set; }
 
         public void AddForce(Vector3 force) => velocity += force * (Time.fixedDeltaTime / mass);
@@ -27,7 +29,8 @@ namespace UnityEngine
         bool enabledFlag = true;
         public bool enabled { get => enabledFlag; set => enabledFlag = value; }
         public bool isTrigger { get; set; }
-        public Vector3 center { get; set; }
+        /// <summary>Declared again on each collider type, as the engine declares it there.</summary>
+        public abstract Vector3 center { get; set; }
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 
         internal Vector3 WorldCenter => transform.TransformPoint(center);
@@ -45,6 +48,7 @@ namespace UnityEngine
 
     public class SphereCollider : Collider
     {
+        public override Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         internal override float BoundingRadius => radius * Scale;
         public override Vector3 ClosestPoint(Vector3 p)
@@ -57,6 +61,7 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
+        public override Vector3 center { get; set; }
         public Vector3 size { get; set; } = Vector3.one;
         internal override float BoundingRadius => Vector3.Scale(size, transform.lossyScale).magnitude / 2f;
         public override Vector3 ClosestPoint(Vector3 p)
@@ -85,6 +90,7 @@ namespace UnityEngine
 
     public class CapsuleCollider : Collider
     {
+        public override Vector3 center { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
         public int direction { get; set; } = 1;
@@ -155,6 +161,7 @@ namespace UnityEngine
             {
                 if (rb.isKinematic) continue;
                 if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.velocity *= Mathf.Clamp01(1f - rb.drag * dt);
                 Transform t = rb.transform;
                 t.position += rb.velocity * dt;
                 if ((rb.constraints & RigidbodyConstraints.FreezeRotation) == 0 && rb.angularVelocity.sqrMagnitude > 0)
