@@ -25,7 +25,7 @@ public class WeaponInventory : MonoBehaviour {
 
 	void Update () {
 		// The HUD's switch button steps to the next carried slot, after the last back to the first.
-		if (GetComponent<PhotonView> ().isMine && CnControls.CnInputManager.GetButtonDown ("SwitchWeapon")) {
+		if (CnControls.CnInputManager.GetButtonDown ("SwitchWeapon") && GetComponent<PhotonView> ().isMine) {
 			GetComponent<WeaponShooter> ().StopReloading ();
 			PrimaryWeaponIndex = (PrimaryWeaponIndex + 1) % carryWeapons.Length;
 			GetComponent<WeaponSwitcher> ().SwitchWeapon (carryWeapons [PrimaryWeaponIndex].weaponIndex);
