@@ -21,11 +21,11 @@ public class BlinkNotification : MonoBehaviour {
 	{
 		anim.SetBool("Blink",state);
 
+		// Drops any pending BlinkOff, so a new blink runs for its full time.
+		CancelInvoke();
 		// The default of -1 means the blink stays on until Blink(false) is called.
 		if(BlinkTime != -1.0f)
 		{
-			// Drops any pending BlinkOff so a new timed blink runs for its full time.
-			CancelInvoke();
 			Invoke("BlinkOff",BlinkTime);
 		}
 	}

@@ -16,6 +16,7 @@ public class GravityAttractor : MonoBehaviour {
     public bool optimisingDone;
     int hitTimes;
     int checkTimes = 10;
+    Coroutine failSafe;
 
     /// <summary>
     /// Only the owner checks for ground; every copy runs the 20 s fail-safe.
@@ -28,7 +29,7 @@ public class GravityAttractor : MonoBehaviour {
                 StartCoroutine(GroundChecker());
             }
 
-            StartCoroutine(OptimisingFailSafeSwitch());
+            failSafe = StartCoroutine(OptimisingFailSafeSwitch());
         }
     }
 
@@ -97,13 +98,16 @@ public class GravityAttractor : MonoBehaviour {
         isAttracting = true;
         rb.isKinematic = false;
         optimisingDone = false;
+        hitTimes = 0;
 
         if (optimised) {
             if (GetComponent<Pun_PickupPositionSynchroniser>().photonView.isMine) {
                 StartCoroutine(GroundChecker());
             }
 
-            StartCoroutine(OptimisingFailSafeSwitch());
+            // The fail-safe counts its 20 s again from here.
+            StopCoroutine(failSafe);
+            failSafe = StartCoroutine(OptimisingFailSafeSwitch());
         }
     }
 

@@ -18,7 +18,8 @@ public class Pun_AnimationSynchroniser : Photon.MonoBehaviour {
 
     void Update()
     {
-        if (anim != null)
+        // Only the owner sends its walk state; remote copies only take it in.
+        if (anim != null && photonView.isMine)
         {
             if (anim.GetFloat("Speed_f") > 0)
             {

@@ -17,7 +17,7 @@ public class Pun_ShootingSynchroniser : Photon.MonoBehaviour {
 	{
 		// Sends only when keepShooting changes, so one RPC goes out per start and one per stop,
 		// not one per frame.
-		if(weaponShooter.keepShooting && !ShootEnabled)
+		if(photonView.isMine && weaponShooter.keepShooting && !ShootEnabled)
 		{
 			ShootEnabled = true;
 			// OthersBuffered keeps these calls on the server, so players who join later replay

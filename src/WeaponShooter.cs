@@ -107,8 +107,9 @@ public class WeaponShooter : MonoBehaviour {
 
     /// <summary>
     /// One shot cycle: an emit time of 0 fires all pellets at once, otherwise they are spaced by
-    /// the emit time with no wait after the last one. Weapons without a particle system use
-    /// SpecialShooting, and only the owner runs it so projectiles are not spawned twice.
+    /// the emit time with no wait after the last one, stopping once the clip is empty. Weapons
+    /// without a particle system use SpecialShooting, and only the owner runs it so projectiles
+    /// are not spawned twice.
     /// </summary>
     public IEnumerator ShootCorotine() {
         if (BulletParticleSystem != null) {
@@ -120,7 +121,7 @@ public class WeaponShooter : MonoBehaviour {
                 StartCoroutine(MuzzleFlasher());
 
             } else {
-                for (int k = 0; k < WeaponCommonProperties.getNumberOfEmits(WeaponIndex); k++) {
+                for (int k = 0; k < WeaponCommonProperties.getNumberOfEmits(WeaponIndex) && weaponInventory.carryWeapons[weaponInventory.PrimaryWeaponIndex].currentClip != 0; k++) {
                     BulletParticleSystem.Emit(1);
                     ReduceClip();
                     StartCoroutine(MuzzleFlasher());
@@ -154,13 +155,14 @@ public class WeaponShooter : MonoBehaviour {
     }
 
     /// <summary>
-    /// The clip never goes below zero; reaching zero starts an automatic reload.
+    /// Only the owner's clip is used; it never goes below zero, and reaching zero starts an
+    /// automatic reload. Remote copies replay shots without touching their clip.
     /// </summary>
     void ReduceClip() {
-        if (weaponInventory.carryWeapons[weaponInventory.PrimaryWeaponIndex].currentClip != 0) {
+        if (Me && weaponInventory.carryWeapons[weaponInventory.PrimaryWeaponIndex].currentClip != 0) {
             weaponInventory.carryWeapons[weaponInventory.PrimaryWeaponIndex].currentClip -= 1 ;
         }
-        if (weaponInventory.carryWeapons[weaponInventory.PrimaryWeaponIndex].currentClip == 0) {
+        if (Me && weaponInventory.carryWeapons[weaponInventory.PrimaryWeaponIndex].currentClip == 0) {
             ReloadWeapon();
         }
     }

@@ -61,6 +61,8 @@ public class WeaponUiHandler : MonoBehaviour
         if (!ReloadBlink_isRunning && state)
         {
             ReloadBlink_isRunning = true;
+            // Stops a chain still waiting from an earlier reload, so only one toggles the text.
+            StopAllCoroutines();
             StartCoroutine(ReloadBlink());
         }
         else if (!state && ReloadBlink_isRunning)

@@ -70,13 +70,13 @@ public class ZombieWaveManager : MonoBehaviour
         else
         {
             //red ships
-            for (int i = 0; i < (GetNoOfDropShips(WaveNumber)); i++)
+            for (int i = 0; i < (GetNoOfDropShips(WaveNumber) + 1) / 2; i++)
             {
                 spwans.Add(redSpawns[Random.Range(0, redSpawns.Count)]);
             }
 
             //blue ships
-            for (int i = 0; i < (GetNoOfDropShips(WaveNumber)); i++)
+            for (int i = 0; i < (GetNoOfDropShips(WaveNumber) / 2); i++)
             {
                 spwans.Add(blueSpawns[Random.Range(0, blueSpawns.Count)]);
             }
@@ -129,7 +129,7 @@ public class ZombieWaveManager : MonoBehaviour
 
     int GetNoOfDropShips(int WaveNo)
     {
-        //max 10 ships are spawned
+        //max 5 ships are spawned
         switch (WaveNo)
         {
             case 1:
@@ -156,7 +156,7 @@ public class ZombieWaveManager : MonoBehaviour
 
 
     /// <summary>
-    /// Waves from 9 on give 4 per ship, so with 10 ships a wave lands 40 troops.
+    /// Waves from 9 on give 4 per ship, so with 5 ships a wave lands 20 troops.
     /// </summary>
     int GetNoOfZombiesPerDropShips(int WaveNo)
     {

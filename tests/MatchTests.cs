@@ -172,6 +172,9 @@ public class MatchTests : GameTest
         Assert.Equal("Wave Multiplier x2", msg.text);
         Host.Run(10f);
         Assert.Equal(2 + 8, ZombieCommonScript.ZombieCount);
+        foreach (var z in Zombies().Take(8)) Object.Destroy(z.gameObject);
+        Host.Run(12f);
+        Assert.Equal(2 + 3 * 3, ZombieCommonScript.ZombieCount);
         Assert.Empty(Host.Errors);
     }
 

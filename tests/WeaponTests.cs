@@ -85,7 +85,8 @@ public class WeaponTests : GameTest
         PhotonServer.Receive(view, "ShootSync", true);
         PhotonServer.Receive(view, "WalkAnim", true);
         PhotonServer.Receive(view, "ReloadAnim", true);
-        Host.Run(0.5f);
+        Host.Run(5f);
+        Assert.DoesNotContain(PhotonServer.Outbox, r => r.View == view);
         var shooter = copy.GetComponent<WeaponShooter>();
         Assert.True(shooter.BulletParticleSystem.particleCount >= 4);
         Assert.True(Anim(copy.transform).GetBool("Shoot_b"));
@@ -96,9 +97,10 @@ public class WeaponTests : GameTest
         PhotonServer.Receive(view, "ShootSync", false);
         Host.Run(0.2f);
         int count = shooter.BulletParticleSystem.particleCount;
-        Host.Run(0.5f);
+        Host.Run(1.5f);
         Assert.Equal(count, shooter.BulletParticleSystem.particleCount);
         Assert.False(Anim(copy.transform).GetBool("Shoot_b"));
+        Assert.False(shooter.WeaponsLos[0].activeSelf);
     }
 
     [Fact]

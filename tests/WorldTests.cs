@@ -68,12 +68,15 @@ public class WorldTests : GameTest
         Host.Run(2.2f);
         Assert.True(ground.optimisingDone && ground.GetComponent<Rigidbody>().isKinematic);
         Assert.False(air.optimisingDone || others.optimisingDone);
+        others.DeOptimise();
         int id = air.GetComponent<PhotonView>().viewID, n = Debug.Logs.Count;
         Host.Run(17.6f);
         Assert.False(air.optimisingDone);
         Host.Run(0.4f);
         Assert.Contains(id, PhotonServer.Removed);
-        Assert.True(others && others.optimisingDone);
+        Assert.True(others && !others.optimisingDone);
+        Host.Run(2f);
+        Assert.True(others.optimisingDone);
         Assert.Contains("OptimisingFailSafeSwitch()", Debug.Logs.Skip(n));
     }
 
