@@ -19,15 +19,15 @@ public class Pun_AutoTeamSelect : MonoBehaviour {
 
     int AutoTeamSelect()
     {
-        int BlueTeamCount = GetTeamPlayersCount(1);
-        int RedTeamCount = GetTeamPlayersCount(-1);
+        int RedTeamCount = GetTeamPlayersCount(1);
+        int BlueTeamCount = GetTeamPlayersCount(-1);
 
         // Join the smaller team; on a tie, pick at random.
-        if (BlueTeamCount == RedTeamCount)
+        if (RedTeamCount == BlueTeamCount)
         {
             return PutMeInRandomTeam();
         }
-        else if (BlueTeamCount > RedTeamCount)
+        else if (RedTeamCount > BlueTeamCount)
         {
             return PutMeInTeam(-1);
         }
