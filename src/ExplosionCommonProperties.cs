@@ -11,7 +11,7 @@ public class ExplosionCommonProperties : MonoBehaviour
     /// </summary>
     public static void CreateExplosion(GameObject ExplosionPrefab, Vector3 pos, int Exploders_ID)
     {
-        GameObject explosion = Instantiate(ExplosionPrefab, pos, Quaternion.identity) as GameObject;
+        GameObject explosion = Instantiate(ExplosionPrefab, pos, Quaternion.identity);
         explosion.GetComponent<ExplosionCommonProperties>().Exploder_ID = Exploders_ID;
     }
 }

@@ -62,7 +62,7 @@ public class SkyBlasterGrenade : Photon.MonoBehaviour {
 	/// </summary>
 	void createChildGrenades (Vector3 pos, Vector3 up, int Exploders_ID){
 	
-		GameObject mGO = Instantiate (ChildHolderPrefab, pos, Quaternion.identity) as GameObject;
+		GameObject mGO = Instantiate (ChildHolderPrefab, pos, Quaternion.identity);
 		mGO.transform.up = up;
 
 		if (photonView.isMine) {
