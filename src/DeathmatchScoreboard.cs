@@ -112,9 +112,6 @@ public class DeathmatchScoreboard : MonoBehaviour {
 
 	void RefreshAndSortLists()
 	{
-		PlayerNames = new List<string>();
-		PlayerDeathCounts = new List<int>();
-		PlayerKillCounts = new List<int>();
 		PlayerNames = GetPlayerNameList();
 		PlayerDeathCounts = GetPlayerDeathCountList();
 		PlayerKillCounts = GetPlayerKillCountList();

@@ -21,8 +21,8 @@ public class FakeExploder : MonoBehaviour
     {
         // A zero wait still defers the push by one frame after Start.
         yield return new WaitForSeconds(0.0f);
-        Rigidbody rb = new Rigidbody();
-        GravityAttractor ga = new GravityAttractor();
+        Rigidbody rb;
+        GravityAttractor ga;
 
         Collider[] colliders = Physics.OverlapSphere(transform.position, radius);
         foreach (Collider col in colliders)

@@ -17,7 +17,6 @@ public class ButtonClickSounds : MonoBehaviour {
 		audioSource = GetComponent<AudioSource>();
 		audioSource.clip = audioClip;
 		audioSource.playOnAwake = false;
-		AudioSource x = GetComponent<AudioSource>();
 
 		
 		// Without a Button on the object, no sound is wired up.

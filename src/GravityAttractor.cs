@@ -97,7 +97,6 @@ public class GravityAttractor : MonoBehaviour {
         optimisingDone = false;
         isAttracting = true;
         rb.isKinematic = false;
-        optimisingDone = false;
         hitTimes = 0;
 
         if (optimised) {
