@@ -40,12 +40,12 @@ public class LaunchedMine : Photon.MonoBehaviour
 	}
 	void InitialiseMine(){
 	
-		object [] myData = photonView.instantiationData;
+		object [] instantiationData = photonView.instantiationData;
 
 		// instantiationData must hold velocity at [0] and angular velocity at [1], in the order
 		// CreateMineAllParams writes them.
-		rb.velocity = (Vector3)myData [0];
-		rb.angularVelocity = (Vector3)myData [1];
+		rb.velocity = (Vector3)instantiationData [0];
+		rb.angularVelocity = (Vector3)instantiationData [1];
 
 	}
 
@@ -161,11 +161,11 @@ public class LaunchedMine : Photon.MonoBehaviour
 
 	public static void CreateMineAllParams (GameObject prefab, Vector3 pos, Vector3 vel,Vector3 AngVel){
 
-		object[] myStuff = new object[3];
-		myStuff [0] = vel;
-		myStuff [1] = AngVel;
+		object[] instantiationData = new object[3];
+		instantiationData [0] = vel;
+		instantiationData [1] = AngVel;
 
-		PhotonNetwork.Instantiate (prefab.name, pos, Quaternion.identity,0,myStuff);
+		PhotonNetwork.Instantiate (prefab.name, pos, Quaternion.identity,0,instantiationData);
 	}
 
 }

@@ -14,16 +14,16 @@ public class PickupItemCommonProperties : Photon.MonoBehaviour {
     {
         rb = GetComponent<Rigidbody>();
 
-        object[] ob = photonView.instantiationData;
+        object[] instantiationData = photonView.instantiationData;
 
         // Data is applied only when the first three entries have the expected types; otherwise
         // ItemIndex keeps its inspector value and the rigidbody keeps its velocity.
-        if (ob != null && ob.Length > 2 && ob[0] is int && ob[1] is Vector3 && ob[2] is Vector3)
+        if (instantiationData != null && instantiationData.Length > 2 && instantiationData[0] is int && instantiationData[1] is Vector3 && instantiationData[2] is Vector3)
         {
-            ItemIndex = (int)ob[0];
+            ItemIndex = (int)instantiationData[0];
 
-            rb.velocity = (Vector3)ob[1];
-            rb.angularVelocity = (Vector3)ob[2];
+            rb.velocity = (Vector3)instantiationData[1];
+            rb.angularVelocity = (Vector3)instantiationData[2];
         }
 
         SetDefaultsByIndex(ItemIndex);
@@ -55,14 +55,14 @@ public class PickupItemCommonProperties : Photon.MonoBehaviour {
 
         // OnEnable reads back only slots 0 to 2, in this order; the two trailing nulls are not
         // read there.
-        object[] a = new object[5] { ItemIndex, velocity, angularvelocity, null, null };
+        object[] instantiationData = new object[5] { ItemIndex, velocity, angularvelocity, null, null };
 
         PhotonNetwork.Instantiate(
             ItemPrefab.name,
             position,
             rotation,
             0,
-            a);
+            instantiationData);
     }
 
     public void DestroyPickupItem()

@@ -29,11 +29,11 @@ public class RpgRotator : Photon.MonoBehaviour {
 
 	void InitialiseRpgRotator(){
 	
-		object [] myData = photonView.instantiationData;
+		object [] instantiationData = photonView.instantiationData;
 
 		// Slot [0] must be the float written by CreateRpgRotator. Any other type makes this cast
 		// throw.
-		SetDistanceFromCentre ((float)myData [0]);
+		SetDistanceFromCentre ((float)instantiationData [0]);
 
 	}
 
@@ -82,10 +82,10 @@ public class RpgRotator : Photon.MonoBehaviour {
 
 	public static void CreateRpgRotator(GameObject RpgRotator_Prefab, Vector3 position, Quaternion rotation, float DistanceFromCentre ){
 
-		object[] myStuff = new object[1];
-		myStuff [0] =DistanceFromCentre ;
+		object[] instantiationData = new object[1];
+		instantiationData [0] =DistanceFromCentre ;
 
-		PhotonNetwork.Instantiate (RpgRotator_Prefab.name, position, rotation, 0,myStuff);
+		PhotonNetwork.Instantiate (RpgRotator_Prefab.name, position, rotation, 0,instantiationData);
 	}
 
 

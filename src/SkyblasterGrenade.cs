@@ -20,9 +20,9 @@ public class SkyBlasterGrenade : Photon.MonoBehaviour {
 	}
 
 	void InitialiseGrenade(){
-		object [] myData = photonView.instantiationData;
+		object [] instantiationData = photonView.instantiationData;
 
-		rb.velocity = (Vector3)myData [0];
+		rb.velocity = (Vector3)instantiationData [0];
 		// Angular velocity is random on each client and is not sent over the network.
 		rb.angularVelocity = UnityEngine.Random.onUnitSphere *5;
 	}
@@ -79,8 +79,8 @@ public class SkyBlasterGrenade : Photon.MonoBehaviour {
 	}
 
 	public static void CreateSkyBlasterGrenade(GameObject Grenade_Prefab, Vector3 position, Vector3 vel ){
-		object[] myStuff = new object[1];
-		myStuff [0] = vel;
-		PhotonNetwork.Instantiate (Grenade_Prefab.name, position, Quaternion.identity, 0,myStuff);
+		object[] instantiationData = new object[1];
+		instantiationData [0] = vel;
+		PhotonNetwork.Instantiate (Grenade_Prefab.name, position, Quaternion.identity, 0,instantiationData);
 	}
 }

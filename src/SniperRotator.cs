@@ -19,10 +19,10 @@ public class SniperRotator : Photon.MonoBehaviour {
 
 	void InitialiseSniperRotator(){
 
-		object [] myData = photonView.instantiationData;
+		object [] instantiationData = photonView.instantiationData;
 
 		// Slot [0] must be the float distance written by CreateSniperRotator.
-		SetDistanceFromCentre ((float)myData [0]);
+		SetDistanceFromCentre ((float)instantiationData [0]);
 
 	}
 
@@ -80,10 +80,10 @@ public class SniperRotator : Photon.MonoBehaviour {
 
 	public static void CreateSniperRotator(GameObject SniperRotator_Prefab, Vector3 position, Quaternion rotation, float DistanceFromCentre ){
 
-		object[] myStuff = new object[1];
-		myStuff [0] =DistanceFromCentre ;
+		object[] instantiationData = new object[1];
+		instantiationData [0] =DistanceFromCentre ;
 
-		PhotonNetwork.Instantiate (SniperRotator_Prefab.name, position, rotation, 0,myStuff);
+		PhotonNetwork.Instantiate (SniperRotator_Prefab.name, position, rotation, 0,instantiationData);
 	}
 
 

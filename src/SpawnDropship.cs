@@ -34,16 +34,16 @@ public class SpawnDropship : MonoBehaviour
     void InitialiseSpaceship()
     {
 
-        object[] ob = GetComponent<PhotonView>().instantiationData;
+        object[] instantiationData = GetComponent<PhotonView>().instantiationData;
 
         float randomRotation = 0f;
         int team_id = 0;
 
         // Without valid data: rotation 0 and team 0, giving a random solo colour.
-        if (ob != null && ob.Length > 1 && ob[0] is float && ob[1] is int)
+        if (instantiationData != null && instantiationData.Length > 1 && instantiationData[0] is float && instantiationData[1] is int)
         {
-            randomRotation = (float)ob[0];
-            team_id = (int)ob[1];
+            randomRotation = (float)instantiationData[0];
+            team_id = (int)instantiationData[1];
         }
 
         SetSpaceshipColor(team_id);
@@ -113,14 +113,14 @@ public class SpawnDropship : MonoBehaviour
     public static void CreateShip(GameObject ShipHolder_Prefab, Vector3 pos, Quaternion rot, float randomRotation, int teamId)
     {
         // Order and types must match InitialiseSpaceship: float rotation, then int team.
-        object[] a = new object[] { randomRotation, teamId };
+        object[] instantiationData = new object[] { randomRotation, teamId };
 
         PhotonNetwork.Instantiate(
             ShipHolder_Prefab.name,
                     pos,
                     rot,
                     0,
-                    a);
+                    instantiationData);
     }
 
     public void SetSpaceshipColor(int teamid)

@@ -18,11 +18,11 @@ public class VortexRotator : Photon.MonoBehaviour {
 	}
 
 	void OnEnable () {
-		object[] myData = photonView.instantiationData;
+		object[] instantiationData = photonView.instantiationData;
 
 		// Order as CreateVortexRotator writes it: float distance, int exploder id.
-		positioner.localPosition = Vector3.up * (float)myData [0];
-		ExplodersId = (int)myData [1];
+		positioner.localPosition = Vector3.up * (float)instantiationData [0];
+		ExplodersId = (int)instantiationData [1];
 	}
 
 	void FixedUpdate () {
@@ -30,9 +30,9 @@ public class VortexRotator : Photon.MonoBehaviour {
 	}
 
 	public static void CreateVortexRotator (GameObject VortexRotator_Prefab, Vector3 position, Quaternion rotation, float DistanceFromCentre, int ExplodersId) {
-		object[] myStuff = new object[] { DistanceFromCentre, ExplodersId };
+		object[] instantiationData = new object[] { DistanceFromCentre, ExplodersId };
 
-		PhotonNetwork.Instantiate (VortexRotator_Prefab.name, position, rotation, 0, myStuff);
+		PhotonNetwork.Instantiate (VortexRotator_Prefab.name, position, rotation, 0, instantiationData);
 	}
 
 	public void DestroyMe () {

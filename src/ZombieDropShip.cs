@@ -31,8 +31,8 @@ public class ZombieDropShip : Photon.MonoBehaviour {
 	}
 
 	public static void CreateZombieShip (GameObject ZombieShip_Prefab, Vector3 pos, Quaternion rot, int zombieCount) {
-		object[] a = new object[] { zombieCount };
+		object[] instantiationData = new object[] { zombieCount };
 
-		PhotonNetwork.Instantiate (ZombieShip_Prefab.name, pos, rot, 0, a);
+		PhotonNetwork.Instantiate (ZombieShip_Prefab.name, pos, rot, 0, instantiationData);
 	}
 }
