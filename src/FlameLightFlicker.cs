@@ -11,15 +11,15 @@ public class FlameLightFlicker : MonoBehaviour {
         startpos = transform.position;
         light_ = GetComponent<Light>();
         startIntensity = light_.intensity;
-        StartCoroutine(Fick());
+        StartCoroutine(Flicker());
 	}
 
     /// <summary>
     /// The light jumps within 0.2 units of its start every 0.002–0.098 s, and this repeats forever.
     /// </summary>
-    IEnumerator Fick() {
+    IEnumerator Flicker() {
         yield return new WaitForSeconds(Random.Range(1, 50) * 0.002f);
         transform.position = startpos + (Random.insideUnitSphere*0.2f);
-        StartCoroutine(Fick());
+        StartCoroutine(Flicker());
     }
 }

@@ -67,10 +67,10 @@ public class Pun_AutoTeamSelect : MonoBehaviour {
 
     int PutMeInTeam(int teamid)
     {
-        ExitGames.Client.Photon.Hashtable customp = new ExitGames.Client.Photon.Hashtable();
-        customp.Add("pt", teamid);
+        ExitGames.Client.Photon.Hashtable props = new ExitGames.Client.Photon.Hashtable();
+        props.Add("pt", teamid);
         // Stored as a player property so later joiners count this choice.
-        PhotonNetwork.player.SetCustomProperties(customp);
+        PhotonNetwork.player.SetCustomProperties(props);
         return teamid;
     }
 

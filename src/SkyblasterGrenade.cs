@@ -62,13 +62,13 @@ public class SkyBlasterGrenade : Photon.MonoBehaviour {
 	/// </summary>
 	void createChildGrenades (Vector3 pos, Vector3 up, int Exploders_ID){
 	
-		GameObject mGO = Instantiate (ChildHolderPrefab, pos, Quaternion.identity);
-		mGO.transform.up = up;
+		GameObject childHolder = Instantiate (ChildHolderPrefab, pos, Quaternion.identity);
+		childHolder.transform.up = up;
 
 		if (photonView.isMine) {
-			for (int i = 0; i < mGO.transform.childCount; i++) {
+			for (int i = 0; i < childHolder.transform.childCount; i++) {
 			
-				SkyblasterChild child = mGO.transform.GetChild (i).GetComponent<SkyblasterChild> ();
+				SkyblasterChild child = childHolder.transform.GetChild (i).GetComponent<SkyblasterChild> ();
 
 				child.me = true;
 				child.ExplodersId = Exploders_ID;
