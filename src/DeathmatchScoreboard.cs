@@ -267,7 +267,7 @@ public class DeathmatchScoreboard : MonoBehaviour {
 		string rankCount = null;
 		int i = 0;
 		// The name is unused. The loop only counts rows.
-		foreach(string Kills in PlayerNames)
+		foreach(string name in PlayerNames)
 		{
 			
 			i++;
